@@ -27,7 +27,7 @@ namespace WorldEditor
         void UpdateBlockLibrary()
         {
             // Load blocks from the /textures/bricks directory.
-            string[] pngFiles = System.IO.Directory.GetFiles(@"textures\bricks\", "*.png");
+            string[] pngFiles = System.IO.Directory.GetFiles("textures/bricks/", "*.png");
             // Blocks are appended in file order, so a block's index in the list is the value
             // stored in Grid.
             foreach (string file in pngFiles)
