@@ -8,6 +8,8 @@ namespace WorldEditor
     {
         public const int GridSize = 24;
 
+        const string SaveFile = "world.dat";
+
         public World World { get; private set; }
 
         public int SelectedBlockIndex { get; set; }
@@ -48,12 +50,29 @@ namespace WorldEditor
 
         public void Save()
         {
-
+            // Write the size, then every cell in order; the blocks come from the textures library.
+            using (System.IO.BinaryWriter writer = new System.IO.BinaryWriter(System.IO.File.Create(SaveFile)))
+            {
+                writer.Write(World.Width);
+                writer.Write(World.Height);
+                foreach (int cell in World.Grid)
+                    writer.Write(cell);
+            }
         }
 
         public void Load()
         {
+            // Nothing has been saved yet.
+            if (!System.IO.File.Exists(SaveFile))
+                return;
 
+            using (System.IO.BinaryReader reader = new System.IO.BinaryReader(System.IO.File.OpenRead(SaveFile)))
+            {
+                World = new World(reader.ReadInt32(), reader.ReadInt32());
+                for (int i = 0; i < World.Grid.Length; i++)
+                    World.Grid[i] = reader.ReadInt32();
+            }
+            UpdateBlockLibrary();
         }
 
         protected override void OnResize(EventArgs eventargs)

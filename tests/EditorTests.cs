@@ -74,4 +74,36 @@ public class EditorTests
             Assert.Equal(panel.World.Blocks[1].Bitmap.GetPixel(12, 12), bitmap.GetPixel(12, 12));
         }
     }
+
+    [Fact]
+    public void SaveThenLoadBringsBackTheWorld()
+    {
+        EditorPanel panel = new EditorPanel();
+        panel.CreateNew();
+        panel.World.Grid[66] = 0;
+        try
+        {
+            panel.Save();
+            panel.CreateNew();
+            Assert.Equal(-1, panel.World.Grid[66]);
+            panel.Load();
+            Assert.Equal(0, panel.World.Grid[66]);
+            Assert.Equal(1, panel.World.Grid[64 * 64 - 1]);
+            Assert.NotEmpty(panel.World.Blocks);
+        }
+        finally
+        {
+            System.IO.File.Delete("world.dat");
+        }
+    }
+
+    [Fact]
+    public void LoadWithoutSaveKeepsTheWorld()
+    {
+        EditorPanel panel = new EditorPanel();
+        panel.CreateNew();
+        World world = panel.World;
+        panel.Load();
+        Assert.Same(world, panel.World);
+    }
 }
