@@ -40,10 +40,19 @@ namespace WorldEditor
                 OnWorldLibraryUpdated(this, new EventArgs());
         }
 
+        void ReleaseBlockLibrary()
+        {
+            // Free the bitmaps of the library that is being replaced, and the files they hold.
+            if (World != null)
+                foreach (Block block in World.Blocks)
+                    block.Bitmap.Dispose();
+        }
+
         public void CreateNew()
         {
             // A new world replaces the old one, and the block library is reloaded into its empty
             // Blocks list.
+            ReleaseBlockLibrary();
             World = new World(64, 64);
             UpdateBlockLibrary();
         }
@@ -68,6 +77,7 @@ namespace WorldEditor
 
             using (System.IO.BinaryReader reader = new System.IO.BinaryReader(System.IO.File.OpenRead(SaveFile)))
             {
+                ReleaseBlockLibrary();
                 World = new World(reader.ReadInt32(), reader.ReadInt32());
                 for (int i = 0; i < World.Grid.Length; i++)
                     World.Grid[i] = reader.ReadInt32();
@@ -111,7 +121,7 @@ namespace WorldEditor
             int gridCol = e.Y / GridSize;
 
             // Place a block when we click on the panel.
-            if(gridRow >= 0 && gridCol >= 0 && gridRow < World.Width && gridCol < World.Height)
+            if(World != null && gridRow >= 0 && gridCol >= 0 && gridRow < World.Width && gridCol < World.Height)
             {
                 if (e.Button == MouseButtons.Left)
                 {
@@ -139,8 +149,9 @@ namespace WorldEditor
             // Erase with black
             g.Clear(Color.Black);
 
-            // Draw the grid lines.
-            DrawGrid(g);
+            // Draw the grid lines once there is a world to size them.
+            if (World != null)
+                DrawGrid(g);
 
             // Draw world
             if (World != null)

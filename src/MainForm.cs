@@ -37,7 +37,7 @@ namespace WorldEditor
             Controls.Add(blockList);
             Controls.Add(menu);
 
-            // The world must exist before the panel's first paint.
+            // The editor starts with a new world, as File > New makes.
             editorPanel.OnWorldLibraryUpdated += editorPanel_OnWorldLibraryUpdated;
             editorPanel.CreateNew();
         }

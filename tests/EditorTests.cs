@@ -38,6 +38,7 @@ public class EditorTests
     public void ClicksPlaceEraseAndIgnoreOutside()
     {
         EditorPanel panel = new EditorPanel();
+        Click(panel, MouseButtons.Left, 50, 30);
         panel.CreateNew();
         panel.SelectedBlockIndex = 0;
         Click(panel, MouseButtons.Left, 50, 30);
@@ -66,10 +67,11 @@ public class EditorTests
     public void PanelDrawsWallBlock()
     {
         EditorPanel panel = new EditorPanel();
-        panel.CreateNew();
         panel.Size = new Size(100, 100);
         using (Bitmap bitmap = new Bitmap(100, 100))
         {
+            panel.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 100));
+            panel.CreateNew();
             panel.DrawToBitmap(bitmap, new Rectangle(0, 0, 100, 100));
             Assert.Equal(panel.World.Blocks[1].Bitmap.GetPixel(12, 12), bitmap.GetPixel(12, 12));
         }
