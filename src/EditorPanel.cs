@@ -115,23 +115,21 @@ namespace WorldEditor
             base.OnMouseClick(e);
 
             // Convert from mouse coordinates to grid coordinates.
-            int gridRow = e.X / GridSize;
-            // gridRow comes from X and gridCol from Y, so gridRow is checked against Width and
-            // gridCol against Height below.
-            int gridCol = e.Y / GridSize;
+            int gridCol = e.X / GridSize;
+            int gridRow = e.Y / GridSize;
 
             // Place a block when we click on the panel.
-            if(World != null && gridRow >= 0 && gridCol >= 0 && gridRow < World.Width && gridCol < World.Height)
+            if(World != null && gridCol >= 0 && gridRow >= 0 && gridCol < World.Width && gridRow < World.Height)
             {
                 if (e.Button == MouseButtons.Left)
                 {
-                    // For example, a click at (50, 30) gives gridRow 2 and gridCol 1, so in a
+                    // For example, a click at (50, 30) gives gridCol 2 and gridRow 1, so in a
                     // 64-wide world it sets index 1 * 64 + 2 = 66.
-                    World.Grid[gridCol * World.Width + gridRow] = SelectedBlockIndex;
+                    World.Grid[gridRow * World.Width + gridCol] = SelectedBlockIndex;
                 }
                 if (e.Button == MouseButtons.Right)
                 {
-                    World.Grid[gridCol * World.Width + gridRow] = -1;
+                    World.Grid[gridRow * World.Width + gridCol] = -1;
                 }
             }
 
@@ -156,19 +154,19 @@ namespace WorldEditor
             // Draw world
             if (World != null)
             {
-                for (int row = 0; row < World.Width; row++)
+                for (int col = 0; col < World.Width; col++)
                 {
-                    for (int col = 0; col < World.Height; col++)
+                    for (int row = 0; row < World.Height; row++)
                     {
-                        // Grid is stored row by row, so the cell at x=row, y=col sits at col *
-                        // Width + row; -1 marks an empty cell.
-                        int blockIndex = World.Grid[col * World.Width + row];
+                        // Grid is stored row by row, so the cell at x=col, y=row sits at row *
+                        // Width + col; -1 marks an empty cell.
+                        int blockIndex = World.Grid[row * World.Width + col];
                         if (blockIndex != -1)
                         {
                             // Any value other than -1 must be a valid index into Blocks, including
                             // the wall value 1 set by World.
                             Block block = World.Blocks[blockIndex];
-                            g.DrawImage(block.Bitmap, row * GridSize, col * GridSize, GridSize, GridSize);
+                            g.DrawImage(block.Bitmap, col * GridSize, row * GridSize, GridSize, GridSize);
                         }
                     }
                 }
